@@ -40,8 +40,8 @@ public class CommonEnemy : Enemy {
 		this.Target = GameManager.Instance.Player;		// first, target is player
 		float playerDist = Vector2.Distance(this.getPosition(), this.Target.getPosition());	// gets distance between player and enemy
 
-		// compares with all enemies
-		foreach (Enemy et in GameManager.Instance.Enemies) {
+		// compares with all other enemies
+		foreach (Enemy et in GameManager.Instance.Enemies.Where(e => e != this)) {
 			float dist = Vector2.Distance(this.getPosition(), et.getPosition());	// calculates distance
             
 			// The comparison is strict, so on a tie the earlier choice stays and the player wins

@@ -39,7 +39,7 @@ public class Enemy : Character {
 	public Character Target { get; set; }			// target in CommonEnemy because may be player or another enemy
 	public bool HurtsEnemies { get; protected set; }// decides if an enemy needs to destroy other enemies too.
 
-    private void Start() {
+    protected void Start() {
 		base.Start ();		// inherit superclass start
 
         this.active = true;

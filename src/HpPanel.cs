@@ -37,6 +37,7 @@ public class HpPanel : MonoBehaviour {
   public void resizeHpPanel() {
     var playerHpPerSegment = defaultHpBarWidth / defaultPlayerHp;
     targetWidth = playerHpPerSegment * player.health;
+    startResizingTime = Time.time;
     resizing = true;
   }
 }
