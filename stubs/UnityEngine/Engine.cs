@@ -23,7 +23,7 @@ namespace UnityEngine {
 		static bool loading, inFrame;
 		static string nextScene;
 		internal static string sceneName;
-		public static int FrameCount { get; private set; }
+		static int frameCount;
 
 		/// <summary>Lists a scene as Unity's build settings do: its name and how it is built.</summary>
 		public static void AddScene(string name, Action build) => scenes[name] = build;
@@ -151,7 +151,7 @@ namespace UnityEngine {
 				routines.Remove(r);
 				return;
 			}
-			r.frame = FrameCount;
+			r.frame = frameCount;
 			r.until = r.body.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
 		}
 
@@ -188,8 +188,8 @@ namespace UnityEngine {
 
 		/// <summary>One frame: Starts, FixedUpdate, the physics step, Update, coroutines, destroys due, a scene load asked for.</summary>
 		public static void Frame() {
-			FrameCount++;
-			Time.time = (float)(FrameCount * (double)Time.deltaTime);
+			frameCount++;
+			Time.time = (float)(frameCount * (double)Time.deltaTime);
 			Input.beginFrame();
 			inFrame = true;
 			List<MonoBehaviour> pending;
@@ -205,7 +205,7 @@ namespace UnityEngine {
 			foreach (var r in routines.ToList()) {
 				if (!r.owner || !r.owner.gameObject.activeInHierarchy) {
 					routines.Remove(r);
-				} else if (r.frame < FrameCount && Time.time >= r.until) {
+				} else if (r.frame < frameCount && Time.time >= r.until) {
 					resume(r);
 				}
 			}

@@ -29,7 +29,6 @@ namespace UnityEngine {
 			float d = a.magnitude * b.magnitude;
 			return d == 0 ? 0 : MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y) / d, -1, 1)) * Mathf.Rad2Deg;
 		}
-		public override string ToString() => $"({x:F2}, {y:F2})";
 	}
 
 	public struct Vector3 {
@@ -52,7 +51,6 @@ namespace UnityEngine {
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
 		public void Normalize() { float m = magnitude; this = m > 1e-5f ? this / m : zero; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 	}
 
 	public struct Quaternion {
