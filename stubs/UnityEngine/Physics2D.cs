@@ -118,7 +118,8 @@ namespace UnityEngine {
 				}
 				Vector2 from = body.transform.position;
 				var own = body.gameObject.components.OfType<Collider2D>().Where(c => c.enabled).ToList();
-				bool blocked = colliders().Where(c => !Engine.tree(body.gameObject).Contains(c.gameObject) && (!c.closed || !c.isTrigger)).Any(c =>
+				var itself = Engine.tree(body.gameObject).ToList();
+				bool blocked = colliders().Where(c => !itself.Contains(c.gameObject) && (!c.closed || !c.isTrigger)).Any(c =>
 					(!c.closed && touch(new[] { from, from + move }, false, c.world(), false))
 					|| own.Any(o => touch(o.world(move), o.closed, c.world(), c.closed)));
 				if (!blocked) {
