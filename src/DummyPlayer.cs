@@ -42,7 +42,7 @@ public class DummyPlayer : MonoBehaviour {
     }
 
 	void Update() {	
-		if (this.hp < 0) {	// if hp < 0 (death), do not exec any action
+		if (this.hp <= 0) {	// if hp <= 0 (death), do not exec any action
 			return;
 		}
 

@@ -246,7 +246,7 @@ public class Player : Character {
         this.health += hp;		// maximum hp
 
         // hp is limited between 0 and max hp
-        this.CurrentHealth = Mathf.Min(this.health, this.CurrentHealth + 20);
+        this.CurrentHealth = Mathf.Min(this.health, this.CurrentHealth + hp);
 
         // resize health bar
         FindObjectOfType<HpPanel>().resizeHpPanel();    

@@ -9,5 +9,6 @@ public class Rotator : MonoBehaviour {
     float x = transform.parent.localScale.x < 0 ? -Mathf.Abs(transform.localScale.x) : transform.localScale.x;
     var v = (Vector2)transform.localScale;
     v.x = x;
+    transform.localScale = v;
   }
 }

@@ -1,8 +1,9 @@
 /*
  * Slows a character staying in the area to speedSlowdown times its DefaultSpeed and sets it back
- * on exit. The activated flag applies the slowdown once per stay, not every physics step. A
- * default speed of 4 with factor 0.5 gives 2.
+ * on exit. The activated set applies the slowdown once per stay of each target, not every physics
+ * step. A default speed of 4 with factor 0.5 gives 2.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 /**
@@ -11,15 +12,14 @@ using UnityEngine;
 public class SlowdownEH : EnviroHazzard {
     public float speedSlowdown = 0.5f;		// depends on the type of slowdown area
     private float startTime;				// timestamp existing if theres slowdown
-    private bool activated;					// check player entering slowdown
+    private HashSet<Character> activated = new HashSet<Character>();	// targets already slowed in this stay
 
 	// handle playet on slowdown
     protected override void handleStayCollision(Character target) {
         base.handleStayCollision(target);
 
-        // slow down only if it's not activated yet
-        if (!this.activated) {
-            this.activated = true;
+        // slow down only if it's not activated yet for this target
+        if (this.activated.Add(target)) {
             this.startSlowDown(target);
         }
     }
@@ -41,8 +41,8 @@ public class SlowdownEH : EnviroHazzard {
 	// Resets target to their original spedd
     private void stopSlowDown(Character target) {
         // Restores DefaultSpeed rather than the speed the target had on entry, and re-arms the
-        // area.
+        // area for this target.
         target.setSpeed(target.DefaultSpeed);
-        this.activated = false;
+        this.activated.Remove(target);
     }
 }

@@ -136,6 +136,9 @@ public class WorldTests {
 		Run("2");
 		Assert.Equal(enemy.DefaultSpeed * 0.5f, enemy.Speed);
 		Assert.Equal(enemy.Speed, enemy.GetComponent<PolyNavAgent>().maxSpeed);
+		Put(Hero, 7, 2);
+		Run("2");
+		Assert.Equal(1.5f, Hero.Speed);
 		Put(enemy, 12, -2);
 		Run("2");
 		Assert.Equal(enemy.DefaultSpeed, enemy.Speed);
