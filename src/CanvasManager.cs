@@ -22,7 +22,7 @@ public class CanvasManager : MonoBehaviour {
   }
 
   public void blinkDashAbilityPanel() {
-    dashAbilityPanel.highlightWithDecoy();
+    dashAbilityPanel.highlightWithDelay();
   }
 
   public void hideStartGamePanel() {

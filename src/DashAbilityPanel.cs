@@ -17,7 +17,7 @@ public class DashAbilityPanel : MonoBehaviour {
     cooldownImage.fillAmount = player.DashStartTime == 0 ? 0 : 1 - Mathf.Min(1, (Time.time - player.DashStartTime) / player.dashCooldown);
   }
 
-  public void highlightWithDecoy() {
+  public void highlightWithDelay() {
     highlightImage.enabled = true;
     StartCoroutine(hideHighlightWithDelay());
   }
