@@ -19,12 +19,12 @@ public class DamageAreaEH : EnviroHazzard {
 
 		// if player or enemy is immersed and the damage interval has elapsed
 		if (Time.time > this.lastDamageTime + this.damageInterval) {
-			this.applyDamageToPlayer(target);
+			this.applyDamage(target);
         }
     }
 
 	// damages target
-    private void applyDamageToPlayer(Character target) {
+    private void applyDamage(Character target) {
 		target.reduceHealth(this.damage);	// reduce hp
 		this.lastDamageTime = Time.time;	// updates last timestamp
     }
