@@ -95,7 +95,7 @@ public class Enemy : Character {
         this.lastAttackTime = Time.time;
 
 		// generate projectile
-        GameObject shotObj = Instantiate(GameManager.Instance.shotPrefab, transform.position, Quaternion.identity) as GameObject;
+        GameObject shotObj = Instantiate(GameManager.Instance.shotPrefab, transform.position, Quaternion.identity);
 		shotObj.name = "shotInstance";
 		shotObj.GetComponent<Shot> ().init(this);	// initializate projectile
     }

@@ -13,7 +13,7 @@ public class PondNavigationArrow : MonoBehaviour {
   void Start() {
     player = GameManager.Instance.Player;
 		allPonds = GameObject.FindObjectsOfType<Pond>();
-    worldPos = (Vector2)Camera.main.ScreenToWorldPoint(transform.position);
+    worldPos = Camera.main.ScreenToWorldPoint(transform.position);
     image = GetComponent<Image>();
   }
 

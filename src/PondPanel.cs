@@ -8,6 +8,6 @@ public class PondPanel : MonoBehaviour {
 	
 	void Update () {
     pondCountText.text = GameManager.Instance.PondsRevitalized + "/" + GameManager.Instance.TotalPondsCount;
-    natureRepairedText.text = ((float)GameManager.Instance.ObjRepaired / (float)GameManager.Instance.TotalObjectCount * 100).ToString("F0") + "%";
+    natureRepairedText.text = ((float)GameManager.Instance.ObjRepaired / GameManager.Instance.TotalObjectCount * 100).ToString("F0") + "%";
 	}
 }

@@ -42,7 +42,7 @@ public class Spawn : MonoBehaviour
 
     void spawnEnemy()
     {
-        GameObject new_enemy = Instantiate(GameManager.Instance.getRandomEnemyPrefab(), transform.position, Quaternion.identity) as GameObject;
+        GameObject new_enemy = Instantiate(GameManager.Instance.getRandomEnemyPrefab(), transform.position, Quaternion.identity);
         Enemy enemy = new_enemy.GetComponent<Enemy>();
         enemy.init(this);
         GameManager.Instance.addEnemy(enemy);
