@@ -40,11 +40,10 @@ public class Shot : MonoBehaviour {
 
   void OnTriggerEnter2D(Collider2D collider) {
     var character = collider.GetComponent<Character>();
-    var ifOtherThanAttacker = !character || character != attacker;
+    var isOtherThanAttacker = !character || character != attacker;
     var isCollidingEnemyOrPlayer = Helper.isColliding(collider, Helper.LAYER_PLAYER) ||
       (attacker.HurtsEnemies ? Helper.isColliding(collider, Helper.LAYER_ENEMY) : false);
-    var col = ifOtherThanAttacker && isCollidingEnemyOrPlayer;
-    if (col) {
+    if (isOtherThanAttacker && isCollidingEnemyOrPlayer) {
       applyDamage(collider.GetComponent<Character>());
       dispose();
     }
