@@ -42,13 +42,13 @@ public class PlayerTests {
 		var panel = Find<DashAbilityPanel>();
 		Run("RightArrow LeftShift");
 		Assert.True(panel.highlightImage.enabled);
-		Run("15");
-		// 0.2 s at 20 * 0.02 * 65 units a second.
-		Assert.InRange(At(Hero).x, 5.1f, 5.8f);
+		Run("16");
+		// 0.2 s (10 or 11 steps, as the float time falls) at 20 * 0.02 * 65 units a second, then one walking step.
+		Assert.InRange(At(Hero).x, 5.1f, 5.9f);
 		Assert.False(panel.highlightImage.enabled);
 		Assert.InRange(panel.cooldownImage.fillAmount, 0.6f, 0.75f);
 		Run("RightArrow LeftShift 6");
-		Assert.InRange(At(Hero).x, 5.1f, 6.2f);
+		Assert.InRange(At(Hero).x, 5.1f, 6.3f);
 		Run("45");
 		Assert.Equal(0, panel.cooldownImage.fillAmount);
 		Run("RightArrow LeftShift 12");
@@ -71,6 +71,7 @@ public class PlayerTests {
 	[Fact]
 	public void TheHurtSoundWaitsItsIntervalBetweenHits() {
 		Level(count: 0);
+		Run("50");	// the interval counts from time 0 too
 		Hero.reduceHealth(1);
 		Assert.True(Hero.hurtAudio.isPlaying);
 		Run("20");

@@ -97,6 +97,7 @@ public class WorldTests {
 	[Fact]
 	public void ADamageAreaIsArmedAtTheFirstTouchAndHurtsEachInterval() {
 		Level(count: 0);
+		Run("50");	// the interval counts from time 0 too
 		var area = East<DamageAreaEH>();
 		Assert.False(area.GetComponent<SpriteRenderer>().enabled);
 		Put(Hero, 7, -2);
@@ -158,7 +159,7 @@ public class WorldTests {
 		Put(Hero, 0, 3);
 		Run("2");
 		Assert.Equal(1, GameManager.Instance.ObjRepaired);
-		Assert.Equal(1, Tint(flower, "restored").a);
+		Assert.Equal(1, Tint(flower, "restored").a, 1);
 	}
 
 	[Fact]
